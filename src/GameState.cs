@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether a round is running (SceneController).
+/// </summary>
+public enum GameState
+{
+    Playing,
+    GameOver
+}

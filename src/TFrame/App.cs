@@ -1,0 +1,33 @@
+using UnityEngine;
+
+namespace TFrame {
+    /// <summary>
+    /// App-wide set-up, done once however often the entry scene loads.
+    /// </summary>
+    public class App {
+
+        private static readonly App sInstance = new App();
+
+        private bool mInited;
+
+        private App() {
+        }
+
+        public static App Instance {
+            get {
+                return sInstance;
+            }
+        }
+
+        /// <summary>
+        /// Picks the language of the texts from the system language.
+        /// </summary>
+        public void InitIfNeeded() {
+            if (mInited) {
+                return;
+            }
+            mInited = true;
+            L10nManager.Instance.SetLanguage(Application.systemLanguage);
+        }
+    }
+}
