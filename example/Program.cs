@@ -53,36 +53,40 @@ while ((line = Console.ReadLine()) != null)
 /// </summary>
 public static class Player
 {
-    // Clicks the active Button, or presses or releases the FingerButton, then plays one frame,
-    // and the first frame of the scene that it loads.
+    // Clicks the active Button, or presses or releases the FingerButton, in the next frame, then
+    // plays the first frame of the scene that it loads.
     public static bool Touch(string action, string name)
     {
         string scene = FrameLoop.SceneName;
-        var target = GameObject.Find(name);
-        var button = target?.GetComponent<Button>();
-        var finger = target?.GetComponent<FingerButton>();
-        if (action == "click" && button != null && button.interactable)
+        bool touched = false;
+        FrameLoop.Step(delegate
         {
-            button.onClick.Invoke();
-        }
-        else if (action == "press" && finger != null)
-        {
-            finger.OnButtonPress();
-        }
-        else if (action == "release" && finger != null)
-        {
-            finger.OnButtonRelease();
-        }
-        else
-        {
-            return false;
-        }
-        FrameLoop.Step();
+            var target = GameObject.Find(name);
+            var button = target?.GetComponent<Button>();
+            var finger = target?.GetComponent<FingerButton>();
+            if (action == "click" && button != null && button.interactable)
+            {
+                button.onClick.Invoke();
+            }
+            else if (action == "press" && finger != null)
+            {
+                finger.OnButtonPress();
+            }
+            else if (action == "release" && finger != null)
+            {
+                finger.OnButtonRelease();
+            }
+            else
+            {
+                return;
+            }
+            touched = true;
+        });
         if (FrameLoop.SceneName != scene)
         {
             FrameLoop.Step();
         }
-        return true;
+        return touched;
     }
 
     // Each active object: name, position, and its text or sprite.

@@ -51,7 +51,9 @@ namespace Stubs
             }
         }
 
-        public static void Step()
+        // One frame; the player's input, when given, comes after Start and before Update, as the
+        // event system's does.
+        public static void Step(Action input = null)
         {
             frameCount++;
             var behaviours = Behaviours();
@@ -65,6 +67,7 @@ namespace Stubs
                 // The app has focus as the component starts.
                 Send(behaviour, "OnApplicationFocus", true);
             }
+            input?.Invoke();
             foreach (var behaviour in behaviours.Where(b => b.started && IsActive(b)))
             {
                 Send(behaviour, "Update");
