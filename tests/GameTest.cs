@@ -26,8 +26,16 @@ public abstract class GameTest : IDisposable
         AdsController.Instance().NewGameADReady = true;
         AdsController.Instance().MoreLifeADReady = true;
         Scenes.Register();
-        // Each test is a new process of the game: the main-scene controller starts afresh.
-        typeof(SceneController).GetField("sInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        NewProcess();
+    }
+
+    // A new process of the game: its lazy singletons start afresh.
+    protected static void NewProcess()
+    {
+        foreach (var type in new[] { typeof(SceneController), typeof(TFrame.App) })
+        {
+            type.GetField("sInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
     }
 
     public void Dispose()

@@ -58,23 +58,22 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void L10n_FormatsOnlyWithArgumentsAndFollowsAChineseSystemLanguage()
+    public void L10n_FormatsOnlyWithArgumentsAndANewLaunchFollowsAChineseSystemLanguage()
     {
+        Launch();
         Assert.Equal("Score: 7", L10nManager.Instance.GetString("text_score", 7));
         Assert.Equal("Watch a video for one more life ({0})", L10nManager.Instance.GetString("text_show_video"));
 
-        // A new launch of the app picks the language again.
-        var newLaunch = (App)Activator.CreateInstance(typeof(App), true);
+        Application.systemLanguage = SystemLanguage.ChineseSimplified;
         try
         {
-            Application.systemLanguage = SystemLanguage.ChineseSimplified;
-            newLaunch.InitIfNeeded();
-            Assert.Equal("得分：7", L10nManager.Instance.GetString("text_score", 7));
+            NewProcess();
+            Launch();
+            Assert.Equal("两个鸡蛋，四条跑道", Text("StartTitle"));
         }
         finally
         {
             Application.systemLanguage = SystemLanguage.English;
-            ((App)Activator.CreateInstance(typeof(App), true)).InitIfNeeded();
         }
     }
 }

@@ -6,7 +6,7 @@ namespace TFrame {
     /// </summary>
     public class App {
 
-        private static readonly App sInstance = new App();
+        private static App sInstance;
 
         private bool mInited;
 
@@ -15,6 +15,9 @@ namespace TFrame {
 
         public static App Instance {
             get {
+                if (sInstance == null) {
+                    sInstance = new App();
+                }
                 return sInstance;
             }
         }
