@@ -137,9 +137,12 @@ public class Stone : MonoBehaviour
         // after 4 s as a warning.
         gameObject.GetComponent<CircleCollider2D>().enabled = false;
         shielding.gameObject.SetActive(true);
+        // A new shield starts over: the earlier call's Invokes are cancelled and blinking waits
+        // 4 s again.
+        CancelInvoke("SetShine");
+        CancelInvoke("StopInvincible");
+        canShine = false;
         Invoke("SetShine", 4f);
-        // Calling this again before it ends queues more Invokes, so each earlier call still ends
-        // the shield at its own 5 s mark.
         Invoke("StopInvincible", 5f);
     }
 

@@ -255,5 +255,13 @@ public class JobTests : GameTest
         FrameLoop.Run(1);
         Assert.Null(Shown("LeftShield"));
         Assert.True(stone.GetComponent<CircleCollider2D>().enabled);
+
+        // A second shield picked up while the first is on lasts its own full 5 s.
+        stone.Invincible();
+        FrameLoop.Run(3);
+        stone.Invincible();
+        FrameLoop.Run(4.5f);
+        Assert.NotNull(Shown("LeftShield"));
+        Assert.False(stone.GetComponent<CircleCollider2D>().enabled);
     }
 }
