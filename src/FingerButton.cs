@@ -56,13 +56,13 @@ public class FingerButton : MonoBehaviour
     /// </summary>
     public void OnButtonRelease()
     {
+        //抬起按钮标记
+        isButtonPress = false;
         //不是游戏中，不触发事件
         if (!mIsPlaying)
         {
             return;
         }
-        //抬起按钮标记
-        isButtonPress = false;
         if (OnFingerButtonReleased != null)
         {
             OnFingerButtonReleased(this, System.EventArgs.Empty);
