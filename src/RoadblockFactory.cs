@@ -188,7 +188,10 @@ public class RoadblockFactory : MonoBehaviour,
 	{
         stopCreateRoad = true;
         // Setting ienumerator to null after stopping lets the next StartPlaying create a new loop.
-        StopCoroutine(ienumerator);
+        if (ienumerator != null)
+        {
+            StopCoroutine(ienumerator);
+        }
         StopAllCoroutines();
         ienumerator = null;
         foreach (var roadblock in mRoadblocks)
