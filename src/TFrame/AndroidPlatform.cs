@@ -11,7 +11,6 @@ namespace TFrame {
         private AndroidJavaObject mCurrentActivity;
         private AndroidJavaClass mUnityPlayer;
         private AndroidJavaObject mAppContext;
-        private String mToastMsg;
 
         public AndroidPlatform() {
             mUnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -20,16 +19,14 @@ namespace TFrame {
         }
 
         public void Toast(String msg) {
-            mToastMsg = msg;
-            // Android toasts must be created on the UI thread, so the message is stored in a field
-            // and shown from the runnable; a second call before the runnable runs replaces the
+            // Android toasts must be created on the UI thread, so each runnable carries its own
             // message.
-            mCurrentActivity.Call("runOnUiThread", new AndroidJavaRunnable(DoToast));
+            mCurrentActivity.Call("runOnUiThread", new AndroidJavaRunnable(() => DoToast(msg)));
         }
 
-        private void DoToast() {
+        private void DoToast(String msg) {
             AndroidJavaClass toast = new AndroidJavaClass("android.widget.Toast");
-            AndroidJavaObject javaString = new AndroidJavaObject("java.lang.String", mToastMsg);
+            AndroidJavaObject javaString = new AndroidJavaObject("java.lang.String", msg);
             // Uses the application context, not the activity, for the toast.
             AndroidJavaObject msgObj = toast.CallStatic<AndroidJavaObject>("makeText", mAppContext, javaString, toast.GetStatic<int>("LENGTH_SHORT"));
             msgObj.Call("show");
