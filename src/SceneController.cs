@@ -188,14 +188,14 @@ public class SceneController {
 
         mBestGameOverDialog = GameObject.Find("BestGameOverDialog").GetComponent<BestGameOverDialog>();
         mBestGameOverDialog.OnHomeButtonClick = delegate (object sender, EventArgs e) {
-            ((MonoBehaviour)mScore).gameObject.SetActive(true);
+            mScore.gameObject.SetActive(true);
             MReset();
             SceneManager.LoadScene("EntryScene");
         };
         mBestGameOverDialog.Dismiss();
 
         mBestGameOverDialog.OnRestartButtonClick = delegate (object sender, EventArgs e) {
-            ((MonoBehaviour)mScore).gameObject.SetActive(true);
+            mScore.gameObject.SetActive(true);
             if (AdsController.Instance().AdsIsReadyNewGameAD())
             {
                 AdsController.Instance().PlayNewGameAD();
@@ -208,7 +208,7 @@ public class SceneController {
         };
 
         mBestGameOverDialog.OnShareButtonClick = delegate(object sender, EventArgs e) {
-            ((MonoBehaviour)mScore).gameObject.SetActive(false);
+            mScore.gameObject.SetActive(false);
             mBestGameOverDialog.ShareBtnPress();
         };
 
