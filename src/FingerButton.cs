@@ -26,9 +26,6 @@ public class FingerButton : MonoBehaviour
     private void Start()
     {
         mImage = transform.Find("Image").GetComponent<Image>();
-
-        float screenHeight = Camera.main.orthographicSize * 2;
-        Vector2 worldScreen = new Vector2(Camera.main.aspect * screenHeight, screenHeight);
     }
 
     /// <summary>

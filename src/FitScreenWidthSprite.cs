@@ -12,7 +12,6 @@ public class FitScreenWidthSprite : MonoBehaviour
         float screenHeight = Camera.main.orthographicSize * 2;
         Vector2 worldScreen = new Vector2(Camera.main.aspect * screenHeight, screenHeight);
         Vector2 spriteSize = sr.sprite.bounds.size;
-        Vector3 scale = transform.localScale;
-        transform.localScale = (transform.localScale) * worldScreen.x / spriteSize.x;
+        transform.localScale = transform.localScale * worldScreen.x / spriteSize.x;
     }
 }

@@ -44,8 +44,7 @@ public class Stone : MonoBehaviour
 
         //自适应鸡蛋的大小.
         //假设鸡蛋的宽度相对于屏幕宽度的比率应当不超过12.5%.
-        var sr = GetComponent<SpriteRenderer>();
-        Bounds bounds = sr.sprite.bounds;
+        Bounds bounds = mSpriteRenderer.sprite.bounds;
         // Caps the egg at half a lane wide and only ever shrinks it.
         float ratioWidthOfScreen = MUtils.GetScreenWidthOfWorld() / 4 * 0.5f;
 
