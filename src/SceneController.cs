@@ -165,7 +165,7 @@ public class SceneController {
 
         mGameOverDialog = GameObject.Find("GameOverDialog").GetComponent<GameOverDialog>();
         mGameOverDialog.OnHomeButtonClick = delegate (object sender, EventArgs e) {
-            MReset();
+            ResetGame();
             SceneManager.LoadScene("EntryScene");
         };
         mGameOverDialog.Dismiss();
@@ -189,7 +189,7 @@ public class SceneController {
         mBestGameOverDialog = GameObject.Find("BestGameOverDialog").GetComponent<BestGameOverDialog>();
         mBestGameOverDialog.OnHomeButtonClick = delegate (object sender, EventArgs e) {
             mScore.gameObject.SetActive(true);
-            MReset();
+            ResetGame();
             SceneManager.LoadScene("EntryScene");
         };
         mBestGameOverDialog.Dismiss();
@@ -238,13 +238,13 @@ public class SceneController {
     private void HandleFinishLoadNewGameAD()
     {
         againGameBtn.gameObject.SetActive(true);
-        MReset();
+        ResetGame();
     }
 
     private void AgainGame()
     {
         mGetBestScore = false;
-        MReset();
+        ResetGame();
         againGameBtn.gameObject.SetActive(false);
         StartGame();
     }
@@ -284,7 +284,7 @@ public class SceneController {
         moreLifeAgainGameBtn.gameObject.SetActive(true);
     }
 
-    private void MReset()
+    private void ResetGame()
     {
         mAdsStartTime = 0;
         mAdsEndTime = 0;
@@ -363,7 +363,7 @@ public class SceneController {
         mLeftFingerButton.SetPlaying(false);
         mRightFingerButton.SetPlaying(false);
         // The extra-life offer appears once per game: mCanPlayAds is cleared here and set again
-        // only by MReset.
+        // only by ResetGame.
         if (mCanPlayAds && AdsController.Instance().AdsIsReadyMoreLifeAD())
         {
             mCanPlayAds = false;
