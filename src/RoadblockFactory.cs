@@ -28,7 +28,7 @@ public class RoadblockFactory : MonoBehaviour,
     private bool isStartGame;  //游戏启动中
     private Func<float> GetSpeed; //外部传值
 
-    IEnumerator ienumerator;
+    IEnumerator createBlockCoroutine;
 
     private float createBlockSpeed = 1f;
     /// <summary>
@@ -119,10 +119,10 @@ public class RoadblockFactory : MonoBehaviour,
 
         // Guarding on null prevents a second spawn loop when StartPlaying is called again while
         // one is running.
-        if (ienumerator == null)
+        if (createBlockCoroutine == null)
         {
-            ienumerator = CreateBlockIEn();
-            StartCoroutine(ienumerator);
+            createBlockCoroutine = CreateBlockIEn();
+            StartCoroutine(createBlockCoroutine);
         }
     }
 
@@ -187,13 +187,14 @@ public class RoadblockFactory : MonoBehaviour,
     public void StopPlaying()
 	{
         stopCreateRoad = true;
-        // Setting ienumerator to null after stopping lets the next StartPlaying create a new loop.
-        if (ienumerator != null)
+        // Setting createBlockCoroutine to null after stopping lets the next StartPlaying create a
+        // new loop.
+        if (createBlockCoroutine != null)
         {
-            StopCoroutine(ienumerator);
+            StopCoroutine(createBlockCoroutine);
         }
         StopAllCoroutines();
-        ienumerator = null;
+        createBlockCoroutine = null;
         foreach (var roadblock in mRoadblocks)
         {
             roadblock.SetPlaying(false);
