@@ -66,11 +66,11 @@ public class RoadblockFactory : MonoBehaviour,
         float xMax = -xMin;
 
         //计算路障X轴移动列表，刚好将游戏屏幕平分4份
-        float xTitle = xMin + (xMax - xMin) / 8;
-        float xTitleWidth = (xMax - xMin) / 4;
+        float xFirstLane = xMin + (xMax - xMin) / 8;
+        float xLaneWidth = (xMax - xMin) / 4;
         for (int i = 0; i < 4; ++i)
         {
-            mBlockXPositions[i] = xTitle + xTitleWidth * i;
+            mBlockXPositions[i] = xFirstLane + xLaneWidth * i;
         }
 
         //获取游戏速度类型
