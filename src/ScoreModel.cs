@@ -11,8 +11,8 @@ public class ScoreModel
     /// <summary>
     /// Called with the previous best and the score that broke it.
     /// </summary>
-    public delegate void OnBestScoreRecoredBreakedFunc(int oldScore, int newScor);
-    public OnBestScoreRecoredBreakedFunc OnBestScoreRecordBreaked;
+    public delegate void OnBestScoreRecordBreakedFunc(int oldScore, int newScore);
+    public OnBestScoreRecordBreakedFunc OnBestScoreRecordBreaked;
 
     /// <summary>
     /// 最大积分记录
