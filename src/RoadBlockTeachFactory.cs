@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Analytics;
 
 /// <summary>
 /// In the tutorial, obstacles are placed in the scene beforehand instead of being spawned.

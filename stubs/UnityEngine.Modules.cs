@@ -1,5 +1,5 @@
 // Stand-in for the engine's modules the scripts use: UI (Button, Text, Image and the click event),
-// scene loading, the splash screen and the analytics namespace.
+// scene loading and the splash screen.
 using Stubs;
 
 namespace UnityEngine.Events
@@ -60,10 +60,4 @@ namespace UnityEngine.Rendering
         // The splash screen shows for the first second after launch.
         public static bool isFinished => Time.time >= 1;
     }
-}
-
-namespace UnityEngine.Analytics
-{
-    // The scripts only import this namespace; a namespace needs a type to exist.
-    internal static class AnalyticsNamespace { }
 }
