@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on.
+/// The rules the game rests on.
 /// </summary>
 public class RuleTests : GameTest
 {

@@ -5,9 +5,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job, played through the scenes.
+/// One test for each thing the game does, played through the scenes.
 /// </summary>
-public class JobTests : GameTest
+public class PlayTests : GameTest
 {
     private const float Lane0 = -2.109f;
     private const float Lane1 = -0.703f;
